@@ -1,0 +1,43 @@
+using System;
+using System.Reflection;
+using GoogleMobileAds.Api;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Each test starts on an empty host with the game's static state as at launch.
+/// </summary>
+public abstract class GameTest
+{
+    protected GameTest()
+    {
+        Host.Reset();
+        MobileAds.Reset();
+        foreach (Type type in typeof(SaveManager).Assembly.GetTypes())
+        {
+            foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+            {
+                if (!field.IsLiteral && !field.IsInitOnly && !type.ContainsGenericParameters)
+                {
+                    field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
+                }
+            }
+            if (!type.ContainsGenericParameters)
+            {
+                type.TypeInitializer?.Invoke(null, null);
+            }
+        }
+    }
+
+    protected static float Feet(GameObject character)
+    {
+        return character.GetComponent<BoxCollider2D>().bounds.min.y;
+    }
+
+    protected static GameData Save()
+    {
+        return SaveData.LoadGame();
+    }
+}
