@@ -14,14 +14,14 @@ public class Anvil : MonoBehaviour
         if(!anvil2)
         {
             //Mover el anvil hacia su direccion
-            if (!left)
+            if (left)
             {
-                // When left is false the anvil is thrown up and to the left, with force (-100,
+                // When left is set the anvil is thrown up and to the left, with force (-100,
                 // 200).
                 GetComponent<Rigidbody2D>().AddForce(new Vector2(-100, 200));
             }
 
-            if (left)
+            if (!left)
             {
                 GetComponent<Rigidbody2D>().AddForce(new Vector2(100, 200));
             }
@@ -30,13 +30,13 @@ public class Anvil : MonoBehaviour
         else if (anvil2)
         {
             //Mover el anvil hacia su direccion
-            if (!left)
+            if (left)
             {
                 // The bouncing anvil gets twice the horizontal force, 200 instead of 100.
                 GetComponent<Rigidbody2D>().AddForce(new Vector2(-200, 200));
             }
 
-            if (left)
+            if (!left)
             {
                 GetComponent<Rigidbody2D>().AddForce(new Vector2(200, 200));
             }
