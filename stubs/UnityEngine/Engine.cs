@@ -367,6 +367,18 @@ namespace UnityEngine
             AwakePlay();
         }
 
+        internal override void Toggled()
+        {
+            if (!enabled)
+            {
+                Stop();
+            }
+            else if (started && isActiveAndEnabled)
+            {
+                AwakePlay();
+            }
+        }
+
         internal void AwakePlay()
         {
             if (playOnAwake && enabled && clip != null)

@@ -297,7 +297,25 @@ namespace UnityEngine
         internal bool awoken;
         internal bool started;
 
-        public bool enabled = true;
+        bool isEnabled = true;
+
+        public bool enabled
+        {
+            get { return isEnabled; }
+            set
+            {
+                if (value != isEnabled)
+                {
+                    isEnabled = value;
+                    Toggled();
+                }
+            }
+        }
+
+        // An AudioSource plays (play on awake) when enabled and stops when disabled, as in Unity.
+        internal virtual void Toggled()
+        {
+        }
 
         public bool isActiveAndEnabled
         {
