@@ -47,13 +47,13 @@ public class AnvilRat : MonoBehaviour
         //Movimiento hacia la izquiera delantero y viceversa
         if (left)
         {
-            transform.localScale = new Vector3(-1, 1, 1);
+            transform.localScale = new Vector3(1, 1, 1);
             transform.position = Vector3.MoveTowards(transform.position, startPos.transform.position, speed * Time.deltaTime);
         }
 
         else if (!left)
         {
-            transform.localScale = new Vector3(1, 1, 1);
+            transform.localScale = new Vector3(-1, 1, 1);
             transform.position = Vector3.MoveTowards(transform.position, endPos.transform.position, speed * Time.deltaTime);
         }
 
