@@ -52,9 +52,6 @@ public class ButtonPrefs : MonoBehaviour
         yes.GetComponent<Animator>().enabled = false;
         no.GetComponent<Animator>().enabled = false;
 
-        // Reference value for Back's opacity-change check. Save updates it.
-        sliderStartValue = slider.value;
-
         // GetInt returns 0 for a missing key, so a fresh install or a cleared store gets these
         // defaults.
         if (PlayerPrefs.GetInt("defaultNo") == 0) //not saved, so use these values
@@ -89,6 +86,9 @@ public class ButtonPrefs : MonoBehaviour
             slider.value = PlayerPrefs.GetFloat("sliderValue");
             controllerNo = PlayerPrefs.GetInt("controllerNo");
         }
+
+        // Reference value for Back's opacity-change check, taken after the load. Save updates it.
+        sliderStartValue = slider.value;
     }
 
     private void Update()
@@ -102,6 +102,21 @@ public class ButtonPrefs : MonoBehaviour
             Color tempColor = buttons[i].color;
             tempColor.a = slider.value;
             buttons[i].color = tempColor;
+        }
+
+        // Shows the controller choice as ButtonPositions shows its page; the arrow that would
+        // change nothing is off.
+        if (controllerNo == 0)
+        {
+            controllerText.text = "ARROWS";
+            leftArrow.interactable = false;
+            rightArrow.interactable = true;
+        }
+        else
+        {
+            controllerText.text = "JOYSTICK";
+            leftArrow.interactable = true;
+            rightArrow.interactable = false;
         }
 
         if (Input.GetKeyDown(KeyCode.R))

@@ -7,8 +7,8 @@ public class FloatingJoystick : Joystick
 
     void Start()
     {
-        // Visible until the first release. After that, it only appears while pressed.
-        background.gameObject.SetActive(true);
+        // Hidden until the first press. After that, it only appears while pressed.
+        background.gameObject.SetActive(false);
     }
 
     public override void OnDrag(PointerEventData eventData)

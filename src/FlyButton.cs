@@ -47,13 +47,12 @@ public class FlyButton : MonoBehaviour {
 	}
 
 	public void StopFly(){
-		// The sprite resets only while flying, so a press that failed to start flight leaves it
-		// pressed.
 		if (PluckyDuck.isFlying) {
 			flying = false;
 			// Releasing empties the fly meter, so a flight cannot be paused and resumed.
 			PluckyDuck.flyDuration = 0;
-			image.sprite = normal;
 		}
+
+		image.sprite = normal;
 	}
 }
