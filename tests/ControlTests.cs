@@ -12,7 +12,7 @@ public class ControlTests : GameTest
 
     static T Control<T>(string name, GameObject parent) where T : Component
     {
-        GameObject control = new GameObject(name, typeof(RectTransform), typeof(Image), typeof(T));
+        GameObject control = typeof(Graphic).IsAssignableFrom(typeof(T)) ? new GameObject(name, typeof(RectTransform), typeof(T)) : new GameObject(name, typeof(RectTransform), typeof(Image), typeof(T));
         control.transform.SetParent(parent.transform);
         T component = control.GetComponent<T>();
         foreach (FieldInfo field in typeof(T).GetFields())
@@ -123,6 +123,17 @@ public class ControlTests : GameTest
         return prefs;
     }
 
+    static float Peak(GameObject character, int frames)
+    {
+        float peak = 0;
+        for (int i = 0; i < frames; i++)
+        {
+            Host.Frame();
+            peak = System.Math.Max(peak, Feet(character));
+        }
+        return peak;
+    }
+
     static void LeaveSettings(ButtonPrefs prefs)
     {
         prefs.Back();
@@ -174,26 +185,14 @@ public class ControlTests : GameTest
         Assert.Equal(new Vector2(-160f, 49.6001f), jump.GetComponent<RectTransform>().anchoredPosition);
 
         jump.EnterJump();
-        float full = 0;
-        for (int i = 0; i < 120; i++)
-        {
-            Host.Frame();
-            full = System.Math.Max(full, Feet(bunny));
-        }
-        Assert.InRange(full, 2f, 2.3f);
+        Assert.InRange(Peak(bunny, 120), 2f, 2.3f);
         Assert.Equal(0f, Feet(bunny), 2);
 
         jump.ExitJump();
         jump.EnterJump();
         Host.Frame();
         jump.ExitJump();
-        float cut = 0;
-        for (int i = 0; i < 90; i++)
-        {
-            Host.Frame();
-            cut = System.Math.Max(cut, Feet(bunny));
-        }
-        Assert.InRange(cut, 1.5f, 1.9f);
+        Assert.InRange(Peak(bunny, 90), 1.5f, 1.9f);
     }
 
     [Fact]
@@ -203,7 +202,7 @@ public class ControlTests : GameTest
         ControllerManager hud = Level(1);
         Host.Run(0.5f);
         Assert.Equal(new Vector2(8.888889f, 5), hud.sprintButton.GetComponent<RectTransform>().anchoredPosition);
-        foreach (GameObject button in new[] { hud.spinButton, hud.flyButton, hud.tornadoButton })
+        foreach (GameObject button in new[] { hud.spinButton, hud.flyButton, hud.tornadoButton, hud.jumpButton })
         {
             Assert.Equal(0.3f, Look(button).color.a);
         }
