@@ -521,7 +521,14 @@ namespace UnityEngine
         public Vector3 position
         {
             get { return parentTransform == null ? localPosition : parentTransform.TransformPoint(localPosition); }
-            set { localPosition = parentTransform == null ? value : parentTransform.InverseTransformPoint(value); }
+            set
+            {
+                // As in Unity, a position that is not a number is refused and the old one kept.
+                if (!float.IsNaN(value.x + value.y + value.z))
+                {
+                    localPosition = parentTransform == null ? value : parentTransform.InverseTransformPoint(value);
+                }
+            }
         }
 
         public Quaternion rotation
