@@ -142,13 +142,13 @@ public class Furrball : MonoBehaviour
         int wallDirX = (controller.collisions.left) ? -1 : 1;
 
         //Using the horizontal axis of the joystick to control the direction the character faces
-        if (input.x < 0 && Direction.dirLeft)
+        if (input.x < 0 && PlayerManager.joystick.Vertical > -.5f)
         {
-            // Facing flips only when a direction button agrees with the input, so keyboard or
-            // stick movement alone leaves the facing unchanged.
+            // Facing is flipped through the x scale. A stick pushed well down (below -0.5) is a
+            // slide command, so it does not turn the character.
             transform.localScale = new Vector3(-1, 1, 1);
         }
-        else if (input.x > 0 && Direction.dirRight)
+        else if (input.x > 0 && PlayerManager.joystick.Vertical > -.5f)
         {
             transform.localScale = new Vector3(1, 1, 1);
         }

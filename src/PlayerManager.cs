@@ -21,37 +21,6 @@ public class PlayerManager : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 
-		// This lookup runs before the spawn below, so it only finds a Player already in the scene.
-		// Only the character whose name matches gets inWater set; the other three are cleared.
-		if (waterStart) {
-			if(GameObject.FindGameObjectWithTag("Player") != null){
-				GameObject player = GameObject.FindGameObjectWithTag("Player");
-				if(player.name == "BusterBunny")
-					BusterBunny.inWater = true;
-				else
-					BusterBunny.inWater = false;
-				
-
-				if(player.name == "DizzyDevil")
-					DizzyDevil.inWater = true;
-				else
-					DizzyDevil.inWater = false;
-				
-
-				if(player.name == "PluckyDuck")
-					PluckyDuck.inWater = true;
-				else
-					PluckyDuck.inWater = false;
-				
-
-				if(player.name == "Furrball")
-					Furrball.inWater = true;
-				else
-					Furrball.inWater = false;
-			}
-		}
-
-
 		getData = false;
 		GameData dat = SaveData.LoadGame ();
 		// transformNo 0 always gives BusterBunny, and 1 picks a companion by companionNo 1 to 3.
@@ -91,6 +60,36 @@ public class PlayerManager : MonoBehaviour {
 				else
 					player.transform.localScale = new Vector3 (1, 1, 1);
 				}
+		}
+
+		// Runs after the spawn, so it finds the spawned character. Only the character whose name
+		// matches gets inWater set; the other three are cleared.
+		if (waterStart) {
+			if(GameObject.FindGameObjectWithTag("Player") != null){
+				GameObject player = GameObject.FindGameObjectWithTag("Player");
+				if(player.name == "BusterBunny")
+					BusterBunny.inWater = true;
+				else
+					BusterBunny.inWater = false;
+				
+
+				if(player.name == "DizzyDevil")
+					DizzyDevil.inWater = true;
+				else
+					DizzyDevil.inWater = false;
+				
+
+				if(player.name == "PluckyDuck")
+					PluckyDuck.inWater = true;
+				else
+					PluckyDuck.inWater = false;
+				
+
+				if(player.name == "Furrball")
+					Furrball.inWater = true;
+				else
+					Furrball.inWater = false;
+			}
 		}
 	}
 	

@@ -1,0 +1,69 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class CharacterTests : GameTest
+{
+    static PlayerManager Level(int companion, bool water = false, bool reverse = false)
+    {
+        LevelScene.Box("Ground", 0, -0.5f, 100, 1);
+        PlayerManager players = LevelScene.Players(0, 1);
+        players.waterStart = water;
+        players.reverse = reverse;
+        SaveManager save = players.GetComponent<SaveManager>();
+        save.transformNo = companion == 0 ? 0 : 1;
+        save.companionNo = companion;
+        return players;
+    }
+
+    static GameObject Player(int companion = 0, bool water = false, bool reverse = false)
+    {
+        Level(companion, water, reverse);
+        Host.Run(0.5f);
+        return GameObject.FindGameObjectWithTag("Player");
+    }
+
+    static GameObject Thing(string tag, string layer, float x, float y, float width, float height, bool trigger, params Type[] types)
+    {
+        GameObject thing = LevelScene.Box(tag, x, y, width, height, tag, layer);
+        thing.GetComponent<BoxCollider2D>().isTrigger = trigger;
+        foreach (Type type in types)
+        {
+            thing.AddComponent(type);
+        }
+        return thing;
+    }
+
+    [Fact]
+    public void PlayerManagerSpawnsTheSavedCompanionInWaterAndFollowsIt()
+    {
+        SaveManager save = Level(2, water: true, reverse: true).GetComponent<SaveManager>();
+        (save.carrotCount, save.keyNo, save.lifeCount, save.score) = (5, 2, 4, 120);
+        Host.Frame();
+        GameObject devil = GameObject.FindGameObjectWithTag("Player");
+        Assert.Equal("DizzyDevil", devil.name);
+        Assert.Equal(-1, devil.transform.localScale.x);
+        Assert.True(DizzyDevil.inWater);
+        Assert.False(BusterBunny.inWater || PluckyDuck.inWater || Furrball.inWater);
+        Assert.Equal((5, 2, 4, 120), (Controller2D.carrotCount, Controller2D.keyNo, Controller2D.lifeCount, Controller2D.score));
+        Host.Run(2.5f);
+        Assert.Equal(devil.transform.position.y + 0.121f, GameObject.Find("PlayerManager").transform.position.y, 3);
+    }
+
+    [Fact]
+    public void TransformBallSwapsTheCharacterKeepingItsFacing()
+    {
+        GameObject duck = Player(1, reverse: true);
+        GameObject ball = Thing("Untagged", "Default", 0, 0.5f, 0.5f, 0.5f, true, typeof(TransformBall), typeof(Rigidbody2D), typeof(Animator), typeof(SpriteRenderer), typeof(AudioSource));
+        ball.GetComponent<SpriteRenderer>().sprite = Host.Sprite("TransformBall_0");
+        ball.GetComponent<Rigidbody2D>().isKinematic = true;
+        Host.Run(0.4f);
+        Assert.True(duck);
+        Host.Run(0.2f);
+        GameObject bunny = GameObject.FindGameObjectWithTag("Player");
+        Assert.False(duck);
+        Assert.Equal(("BusterBunny", -1f, 0), (bunny.name, bunny.transform.localScale.x, Save().transformNo));
+    }
+}
