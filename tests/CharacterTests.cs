@@ -66,4 +66,47 @@ public class CharacterTests : GameTest
         Assert.False(duck);
         Assert.Equal(("BusterBunny", -1f, 0), (bunny.name, bunny.transform.localScale.x, Save().transformNo));
     }
+
+    [Fact]
+    public void BusterBunnySlidesSlopeSlidesIntoAnEnemySwimsAndDiesOnAnother()
+    {
+        Thing("Slope", "Ground", 0, -0.23f, 6, 1, true).transform.rotation = Quaternion.Euler(0, 0, 160);
+        GameObject enemy = Thing("Enemy", "Enemy", 4, 0.4f, 0.5f, 0.8f, false, typeof(Animator));
+        Thing("Water", "Default", 9, 1.5f, 4, 3, true);
+        Thing("Enemy", "Enemy", 13, 0.4f, 0.5f, 0.8f, false, typeof(Animator));
+        GameObject bunny = Player();
+        Host.Press(KeyCode.S);
+        Host.Run(1.5f);
+        Host.Release(KeyCode.S);
+        Assert.Equal(50, Controller2D.score);
+        Assert.False(enemy);
+        Host.Press(KeyCode.RightArrow);
+        Host.Run(0.3f);
+        Host.Press(KeyCode.S);
+        Host.Run(0.5f);
+        float x = bunny.transform.position.x;
+        Host.Run(0.3f);
+        Assert.Equal(x, bunny.transform.position.x, 3);
+        Assert.True(x > 5.5f && bunny.GetComponent<BoxCollider2D>().size.y < 0.4f);
+        Host.Release(KeyCode.S);
+        Host.Run(1.5f);
+        Host.Release(KeyCode.RightArrow);
+        Assert.True(BusterBunny.inWater);
+        Host.Press(KeyCode.UpArrow);
+        Host.Run(0.5f);
+        Host.Release(KeyCode.UpArrow);
+        Assert.True(Feet(bunny) > 0.5f);
+        Host.Press(KeyCode.F);
+        Host.Frame();
+        Assert.True(GameObject.Find("Tornado(Clone)"));
+        Host.Release(KeyCode.F);
+        Host.Run(1);
+        Host.Press(KeyCode.F);
+        Host.Run(1.2f);
+        Assert.False(GameObject.Find("Tornado(Clone)"));
+        Host.Press(KeyCode.RightArrow);
+        Host.Run(3);
+        Assert.True(BusterBunny.isDead);
+        Assert.Equal(50, Controller2D.score);
+    }
 }
