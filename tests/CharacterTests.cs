@@ -109,4 +109,60 @@ public class CharacterTests : GameTest
         Assert.True(BusterBunny.isDead);
         Assert.Equal(50, Controller2D.score);
     }
+
+    [Fact]
+    public void PluckyDuckGlidesWhileTheMeterDrainsAndRefills()
+    {
+        GameObject duck = Player(1);
+        FlyButton fly = new GameObject("FlyButton", typeof(RectTransform), typeof(Image), typeof(FlyButton)).GetComponent<FlyButton>();
+        Host.Press(KeyCode.Space);
+        Host.Run(0.3f);
+        fly.StartFly();
+        Host.Run(1);
+        Assert.InRange(PluckyDuck.flyDuration, 1.4f, 1.6f);
+        Assert.True(Feet(duck) > 2.5f);
+        fly.StopFly();
+        Host.Run(1.5f);
+        float meter = PluckyDuck.flyDuration;
+        Assert.Equal(0f, Feet(duck), 2);
+        Host.Run(1);
+        Assert.Equal(meter + 0.5f, PluckyDuck.flyDuration, 2);
+    }
+
+    [Fact]
+    public void DizzyDevilSpinsFastOnlyWithAFullMeter()
+    {
+        GameObject devil = Player(2);
+        Host.Press(KeyCode.RightArrow);
+        Host.Press(KeyCode.F);
+        Host.Frame();
+        Host.Release(KeyCode.F);
+        float x = devil.transform.position.x;
+        Host.Run(1);
+        Assert.InRange(devil.transform.position.x - x, 4.8f, 5.2f);
+        Host.Run(1.2f);
+        Host.Press(KeyCode.F);
+        Host.Frame();
+        x = devil.transform.position.x;
+        Host.Run(1);
+        Assert.InRange(devil.transform.position.x - x, 2.4f, 2.6f);
+    }
+
+    [Fact]
+    public void FurrballSlidesDownWallsAndTurnsWithTheKeys()
+    {
+        LevelScene.Box("Wall", 2, 2, 1, 4);
+        GameObject cat = Player(3);
+        Host.Press(KeyCode.LeftArrow);
+        Host.Frame();
+        Assert.Equal(-1, cat.transform.localScale.x);
+        Host.Release(KeyCode.LeftArrow);
+        Host.Press(KeyCode.RightArrow);
+        Host.Press(KeyCode.Space);
+        Host.Run(0.7f);
+        float y = Feet(cat);
+        Host.Run(0.5f);
+        Assert.Equal((-0.5f, 1f), (Furrball.velocity.y, cat.transform.localScale.x));
+        Assert.InRange(y - Feet(cat), 0.2f, 0.45f);
+    }
 }
