@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -164,5 +163,91 @@ public class CharacterTests : GameTest
         Host.Run(0.5f);
         Assert.Equal((-0.5f, 1f), (Furrball.velocity.y, cat.transform.localScale.x));
         Assert.InRange(y - Feet(cat), 0.2f, 0.45f);
+    }
+
+    [Fact]
+    public void BossBalloonAndKeyAnswerTheCharacter()
+    {
+        Thing("Boss", "Enemy", 0, 0.1f, 1, 0.2f, false);
+        Animator balloon = Thing("Baloon", "Collectibles", 2.5f, 0.1f, 1.5f, 0.2f, true, typeof(Animator)).GetComponent<Animator>();
+        Host.Transition(balloon, "pop", "BaloonPop");
+        Thing("Key", "Default", 5, 0.5f, 0.5f, 0.5f, true, typeof(Key), typeof(SpriteRenderer), typeof(AudioSource));
+        Player();
+        Assert.True(Controller2D.bossDamaged);
+        Host.Press(KeyCode.RightArrow);
+        Host.Run(2.5f);
+        Assert.True(balloon.GetCurrentAnimatorStateInfo(0).IsName("BaloonPop"));
+        Assert.Equal((1, false), (Controller2D.keyNo, BusterBunny.isDead));
+    }
+
+    [Fact]
+    public void StompFromAboveScoresBouncesAndRemovesTheEnemy()
+    {
+        GameObject enemy = Thing("Enemy", "Enemy", 0, 0.1f, 1, 0.2f, false, typeof(Animator));
+        Level(0);
+        Host.Run(0.2f);
+        Assert.Equal(50, Controller2D.score);
+        Assert.True(enemy);
+        Host.Run(0.3f);
+        Assert.False(enemy);
+        Assert.True(Feet(GameObject.FindGameObjectWithTag("Player")) > 0.9f);
+    }
+
+    [Fact]
+    public void ThirtyCarrotsGiveALife()
+    {
+        Level(0).GetComponent<SaveManager>().carrotCount = 29;
+        Thing("Carrot", "Collectibles", 2, 0.5f, 0.5f, 0.5f, true, typeof(Carrot), typeof(SpriteRenderer), typeof(AudioSource));
+        Host.Press(KeyCode.RightArrow);
+        Host.Run(1.5f);
+        Assert.Equal((0, 4), (Controller2D.carrotCount, Controller2D.lifeCount));
+    }
+
+    [Fact]
+    public void Controller2DStopsAtWallsPassesUpThroughPlatformsAndClimbsSlopes()
+    {
+        LevelScene.Box("Wall", 3, 2, 1, 4);
+        LevelScene.Box("Platform", 0, 1.5f, 2, 0.2f, "Platform");
+        LevelScene.Box("Slope", -4, 0.556f, 6, 1).transform.rotation = Quaternion.Euler(0, 0, 160);
+        GameObject bunny = Player();
+        Host.Press(KeyCode.Space);
+        Host.Run(1.5f);
+        Assert.Equal(1.6f, Feet(bunny), 2);
+        Host.Press(KeyCode.RightArrow);
+        Host.Run(2);
+        Assert.Equal(2.5f, bunny.GetComponent<BoxCollider2D>().bounds.max.x, 2);
+        Host.Release(KeyCode.RightArrow);
+        Host.Press(KeyCode.LeftArrow);
+        Host.Run(2.8f);
+        Assert.True(Feet(bunny) > 1 && bunny.transform.position.x < -4);
+    }
+
+    [Fact]
+    public void TornadoFliesTwoSecondsAndKnocksAWaterEnemyAway()
+    {
+        GameObject fish = Thing("WaterEnemy", "Enemy", 3, 0.5f, 0.5f, 0.5f, false, typeof(Rigidbody2D));
+        fish.GetComponent<Rigidbody2D>().isKinematic = true;
+        fish.GetComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.FreezeAll;
+        Player(water: true);
+        Host.Press(KeyCode.F);
+        Host.Run(0.2f);
+        GameObject tornado = GameObject.Find("Tornado(Clone)");
+        Assert.Equal(5, tornado.GetComponent<Rigidbody2D>().velocity.x);
+        Host.Run(0.5f);
+        Vector2 knock = fish.GetComponent<Rigidbody2D>().velocity;
+        Assert.False(tornado || fish.GetComponent<BoxCollider2D>().enabled);
+        Assert.True(knock.x > 0 && knock.y > 0 && Controller2D.score == 50);
+        Host.Release(KeyCode.F);
+        Host.Press(KeyCode.LeftArrow);
+        Host.Run(2);
+        Host.Release(KeyCode.LeftArrow);
+        Host.Press(KeyCode.F);
+        Host.Run(0.1f);
+        tornado = GameObject.Find("Tornado(Clone)");
+        Assert.Equal(-5, tornado.GetComponent<Rigidbody2D>().velocity.x);
+        Host.Run(1.8f);
+        Assert.True(tornado);
+        Host.Run(0.2f);
+        Assert.False(tornado);
     }
 }
