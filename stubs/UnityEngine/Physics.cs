@@ -332,7 +332,7 @@ namespace UnityEngine
                     Bounds a = mine.bounds, b = other.bounds;
                     float dx = Math.Min(a.max.x - b.min.x, b.max.x - a.min.x);
                     float dy = Math.Min(a.max.y - b.min.y, b.max.y - a.min.y);
-                    if (dx <= 0 || dy <= 0)
+                    if (dx <= 0 || dy <= 0 || (body.constraints & (dy <= dx ? RigidbodyConstraints2D.FreezePositionY : RigidbodyConstraints2D.FreezePositionX)) != 0)
                     {
                         continue;
                     }
