@@ -251,7 +251,7 @@ public class BossTests : GameTest
         {
             grounds[i] = LevelScene.Box("ground" + i, i * 4 - 8, 1.9f, 4, 0.2f, "Platform");
         }
-        grounds[5] = LevelScene.Box("ground5", 0, -0.5f, 20, 1, "Platform");
+        grounds[5] = LevelScene.Box("ground5", 0, -0.5f, 40, 1, "Platform");
         TheCaptain captain = Boss<TheCaptain>(0, 0.6f);
         GameObject air = At(0, 6);
         Rigidbody2D[] barrels = new Rigidbody2D[2];
