@@ -14,7 +14,7 @@ public class HazardTests : GameTest
 
     static Transform Platform<T>(float y) where T : MonoBehaviour
     {
-        GameObject box = LevelScene.Box("Platform", 0, y, 1, 0.5f);
+        GameObject box = LevelScene.Box("Platform", 0, y, 2, 0.5f);
         PlatformController controller = box.AddComponent<PlatformController>();
         controller.passengerMask = LayerMask.GetMask("Player");
         Host.Set(box.AddComponent<T>(), "controller", controller);
