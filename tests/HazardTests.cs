@@ -12,13 +12,26 @@ public class HazardTests : GameTest
         return GameObject.FindGameObjectWithTag("Player");
     }
 
-    static Transform Platform<T>(float y) where T : MonoBehaviour
+    static Transform Platform<T>(float y, out GameObject bunny, params (string, float)[] fields) where T : MonoBehaviour
     {
         GameObject box = LevelScene.Box("Platform", 0, y, 2, 0.5f);
         PlatformController controller = box.AddComponent<PlatformController>();
         controller.passengerMask = LayerMask.GetMask("Player");
-        Host.Set(box.AddComponent<T>(), "controller", controller);
+        T script = box.AddComponent<T>();
+        Host.Set(script, "controller", controller);
+        foreach ((string name, float value) in fields)
+        {
+            Host.Set(script, name, value);
+        }
+        bunny = Bunny(0, y + 0.8f);
         return box.transform;
+    }
+
+    static float Rise(Transform platform, float seconds)
+    {
+        float y = platform.position.y;
+        Host.Run(seconds);
+        return platform.position.y - y;
     }
 
     static T Thing<T>(float x, float y, params System.Type[] parts) where T : MonoBehaviour
@@ -36,10 +49,7 @@ public class HazardTests : GameTest
     [Fact]
     public void Platform43ShuttlesCarryingThePlayer()
     {
-        Transform platform = Platform<Platform43>(2);
-        Host.Set(platform.GetComponent<Platform43>(), "xDir", 1f);
-        Host.Set(platform.GetComponent<Platform43>(), "delay", 1f);
-        GameObject bunny = Bunny(0, 2.8f);
+        Transform platform = Platform<Platform43>(2, out GameObject bunny, ("xDir", 1), ("delay", 1));
         Host.Run(0.9f);
         Assert.Equal(1f, platform.position.x, 0.02f);
         Assert.Equal(platform.position.x, bunny.transform.position.x, 0.02f);
@@ -52,26 +62,19 @@ public class HazardTests : GameTest
     [Fact]
     public void FallingPlatformFallsFasterAndFasterUnderThePlayer()
     {
-        Transform platform = Platform<FallingPlatform>(10);
-        GameObject bunny = Bunny(0, 10.8f);
+        Transform platform = Platform<FallingPlatform>(10, out GameObject bunny);
         Host.Run(0.5f);
-        float y = platform.position.y;
-        Host.Run(0.25f);
-        float drop = y - platform.position.y;
-        Host.Run(0.25f);
-        Assert.Equal(drop + 10 * 0.25f * 0.25f, y - drop - platform.position.y, 2);
+        float first = Rise(platform, 0.25f);
+        Assert.Equal(first - 10 * 0.25f * 0.25f, Rise(platform, 0.25f), 2);
         Assert.Equal(platform.position.y + 0.25f, Feet(bunny), 2);
     }
 
     [Fact]
     public void Platform63RisesOnceTouchedAndStops()
     {
-        Transform platform = Platform<Platform63>(20);
-        GameObject bunny = Bunny(0, 20.8f);
+        Transform platform = Platform<Platform63>(20, out GameObject bunny);
         Host.Run(0.5f);
-        float y = platform.position.y;
-        Host.Run(0.2f);
-        Assert.Equal(0.3f, platform.position.y - y, 3);
+        Assert.Equal(0.3f, Rise(platform, 0.2f), 3);
         Host.Run(1);
         Assert.InRange(platform.position.y, 21.26f, 21.29f);
         Assert.Equal(platform.position.y + 0.25f, Feet(bunny), 2);
@@ -80,12 +83,9 @@ public class HazardTests : GameTest
     [Fact]
     public void PlatformTriggerSinksUnderThePlayerAndReturns()
     {
-        Transform platform = Platform<PlatformTrigger>(2);
-        GameObject bunny = Bunny(0, 3);
+        Transform platform = Platform<PlatformTrigger>(2, out GameObject bunny);
         Host.Run(1);
-        float y = platform.position.y;
-        Host.Run(1);
-        Assert.Equal(y - 0.5f, platform.position.y, 2);
+        Assert.Equal(-0.5f, Rise(platform, 1), 2);
         Assert.Equal(platform.position.y + 0.25f, Feet(bunny), 2);
         Host.Press(KeyCode.RightArrow);
         Host.Press(KeyCode.Space);
