@@ -10,16 +10,6 @@ public class PlatformController : RaycastController {
 	public LayerMask passengerMask;
 	public Vector3 move;
 
-	/// <summary>
-	/// The rays along the top stay at most a quarter unit apart, so a character standing between
-	/// two of them on a wide platform is still found.
-	/// </summary>
-	public override void Start() {
-		base.Start ();
-		verticalRayCount = Mathf.Clamp (verticalRayCount, (int)(collider.bounds.size.x / 0.25f) + 2, int.MaxValue);
-		CalculateRaySpacing ();
-	}
-
 	void Update() {
 		UpdateRaycastOrigins ();
 		Vector3 velocity = move * Time.deltaTime;

@@ -17,6 +17,7 @@ public class HazardTests : GameTest
         GameObject box = LevelScene.Box("Platform", 0, y, 2, 0.5f);
         PlatformController controller = box.AddComponent<PlatformController>();
         controller.passengerMask = LayerMask.GetMask("Player");
+        controller.verticalRayCount = 9;
         T script = box.AddComponent<T>();
         Host.Set(script, "controller", controller);
         foreach ((string name, float value) in fields)
