@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// Builds, in code, what a level scene holds: boxes for the ground, the "PlayerManager" object with
@@ -59,5 +60,66 @@ public static class LevelScene
         players.dizzyDevil = Character<DizzyDevil>("DizzyDevil");
         players.furrball = Character<Furrball>("Furrball");
         return players;
+    }
+
+    /// <summary>
+    /// A trigger of type T at (x, y) on the "Collectibles" layer, with the renderer and audio
+    /// source the pickups and the exit switch off or play: a Carrot, Key, Heart or Exit.
+    /// </summary>
+    public static T Pickup<T>(float x, float y) where T : MonoBehaviour
+    {
+        GameObject pickup = new GameObject(typeof(T).Name, typeof(T), typeof(BoxCollider2D), typeof(SpriteRenderer), typeof(AudioSource)) { layer = LayerMask.NameToLayer("Collectibles") };
+        pickup.transform.position = new Vector3(x, y, 0);
+        pickup.GetComponent<BoxCollider2D>().isTrigger = true;
+        return pickup.GetComponent<T>();
+    }
+
+    /// <summary>
+    /// A Stage1Enemies moving rat standing on y, walking offSet to the left of x and back.
+    /// </summary>
+    public static Stage1Enemies Rat(float x, float y, float offSet)
+    {
+        GameObject rat = Box("Rat", x, y + 0.25f, 0.8f, 0.5f, "Enemy", "Enemy");
+        rat.AddComponent<Animator>();
+        Stage1Enemies enemy = rat.AddComponent<Stage1Enemies>();
+        enemy.movingRat = true;
+        enemy.offSet = offSet;
+        enemy.speed = 1;
+        return enemy;
+    }
+
+    /// <summary>
+    /// The HUD: ControllerManager with the joystick of <paramref name="players"/>, the buttons and
+    /// bars, and SceneEntry with the entrance (two animated halves), the get-ready sign and the
+    /// carrot and life texts.
+    /// </summary>
+    public static GameObject Hud(PlayerManager players)
+    {
+        GameObject hud = new GameObject("HUD", typeof(ControllerManager), typeof(SceneEntry));
+        ControllerManager controls = hud.GetComponent<ControllerManager>();
+        controls.joystick = players.joystickPrefab.gameObject;
+        foreach (string field in new[] { "arrowKeys", "jumpButton", "flyButton", "sprintButton", "spinButton", "tornadoButton", "healthBar", "carrotBar", "powerBar" })
+        {
+            Host.Set(controls, field, new GameObject(field));
+        }
+        SceneEntry entry = hud.GetComponent<SceneEntry>();
+        entry.enterance = new GameObject("Enterance");
+        new GameObject("Left", typeof(Animator)).transform.SetParent(entry.enterance.transform);
+        new GameObject("Right", typeof(Animator)).transform.SetParent(entry.enterance.transform);
+        entry.getReady = new GameObject("GetReady");
+        entry.carrotText = new GameObject("CarrotText", typeof(Text)).GetComponent<Text>();
+        entry.lifeText = new GameObject("LifeText", typeof(Text)).GetComponent<Text>();
+        return hud;
+    }
+
+    /// <summary>
+    /// DeathManager with its black-out and its mask (scale 1, closing in about 0.67 s).
+    /// </summary>
+    public static DeathManager DeathManager()
+    {
+        DeathManager deaths = new GameObject("DeathManager", typeof(DeathManager)).GetComponent<DeathManager>();
+        deaths.blackOut = new GameObject("BlackOut", typeof(SpriteRenderer));
+        deaths.mask = new GameObject("Mask", typeof(SpriteMask));
+        return deaths;
     }
 }
