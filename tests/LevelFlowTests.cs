@@ -39,7 +39,7 @@ public class LevelFlowTests : GameTest
         return Level();
     }
 
-    static Exit Cleared(Action<Exit> kind)
+    static void Cleared(Action<Exit> kind)
     {
         Level();
         LevelScene.DeathManager();
@@ -48,7 +48,6 @@ public class LevelFlowTests : GameTest
         kind(exit);
         Walk(1.5f);
         Assert.True(Exit.levelCleared);
-        return exit;
     }
 
     [Fact]
@@ -186,11 +185,11 @@ public class LevelFlowTests : GameTest
         Assert.Equal(3, sign.transform.position.y);
         Until(() => sign.watchVideo.activeSelf);
         Assert.True(sign.GetComponent<AudioSource>().isPlaying);
-        Host.Run(0.1f);
+        Host.Run(0.25f);
         Assert.True(sign.transform.position.y > 0.6f);
-        Host.Run(1);
-        Assert.Equal(0.5f, sign.transform.position.y, 2);
+        Until(() => sign.GetComponent<Rigidbody2D>().velocity.y >= 0);
         Assert.Equal(0, sign.GetComponent<Rigidbody2D>().velocity.y);
+        Assert.Equal(0.5f, sign.transform.position.y, 2);
     }
 
     static RewardAd Rewards()
