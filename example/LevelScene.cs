@@ -113,7 +113,7 @@ public static class LevelScene
     }
 
     /// <summary>
-    /// DeathManager with its black-out and its mask (scale 1, closing in about 0.67 s).
+    /// DeathManager with its black-out and its mask (scale 1, closing in about 1.2 s).
     /// </summary>
     public static DeathManager DeathManager()
     {
