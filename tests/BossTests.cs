@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 public class BossTests : GameTest
@@ -337,8 +336,8 @@ public class BossTests : GameTest
         Assert.True(end.babsBunny.activeSelf);
         Assert.Equal(5f, player.transform.position.x, 2);
         Host.Run(10.6f);
-        Assert.Equal("", SceneManager.GetActiveScene().name);
+        Assert.Equal("", Scene());
         Host.Run(0.4f);
-        Assert.Equal("Outro", SceneManager.GetActiveScene().name);
+        Assert.Equal("Outro", Scene());
     }
 }

@@ -138,7 +138,7 @@ public class ControlTests : GameTest
     {
         prefs.Back();
         Host.Frame();
-        Assert.Equal("MainScreen", SceneManager.GetActiveScene().name);
+        Assert.Equal("MainScreen", Scene());
     }
 
     [Fact]
@@ -343,10 +343,10 @@ public class ControlTests : GameTest
         prefs.No();
         Host.Run(1.1f);
         Assert.False(prefs.warning.activeSelf);
-        Assert.Equal("Settings", SceneManager.GetActiveScene().name);
+        Assert.Equal("Settings", Scene());
         prefs.Yes();
         Host.Run(1.1f);
-        Assert.Equal("MainScreen", SceneManager.GetActiveScene().name);
+        Assert.Equal("MainScreen", Scene());
         Assert.Equal(0.3f, PlayerPrefs.GetFloat("sliderValue"));
     }
 }

@@ -36,11 +36,6 @@ public class EnemyTests : GameTest
         return Enumerable.Range(1, count).Select(i => Point(i, 0, parent).transform).ToArray();
     }
 
-    static GameObject Player(float x, float y)
-    {
-        return LevelScene.Box("Player", x, y, 0.5f, 1, "Player", "Player");
-    }
-
     static GameObject Prefab(string name, params Type[] types)
     {
         return Host.Prefab(new GameObject(name, types));

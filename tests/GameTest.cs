@@ -2,6 +2,7 @@ using System;
 using System.Reflection;
 using GoogleMobileAds.Api;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -34,6 +35,19 @@ public abstract class GameTest
     protected static float Feet(GameObject character)
     {
         return character.GetComponent<BoxCollider2D>().bounds.min.y;
+    }
+
+    protected static string Scene()
+    {
+        return SceneManager.GetActiveScene().name;
+    }
+
+    /// <summary>
+    /// A "Player"-tagged box, for scripts that only look for the player.
+    /// </summary>
+    protected static GameObject Player(float x, float y)
+    {
+        return LevelScene.Box("Player", x, y, 0.5f, 1, "Player", "Player");
     }
 
     protected static GameData Save()

@@ -28,11 +28,6 @@ public class LevelFlowTests : GameTest
         }
     }
 
-    static string Scene()
-    {
-        return SceneManager.GetActiveScene().name;
-    }
-
     static PlayerManager Spikes()
     {
         LevelScene.Box("Spikes", 1.5f, 0.25f, 0.5f, 0.5f, "DeadlyObject", "Default");

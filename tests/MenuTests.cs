@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -16,11 +15,6 @@ public class MenuTests : GameTest
     static AudioClip Clip(float seconds)
     {
         return AudioClip.Create("clip", (int)(seconds * 1000), 1, 1000, false);
-    }
-
-    static string Scene()
-    {
-        return SceneManager.GetActiveScene().name;
     }
 
     static float Until(string scene, Action each = null)

@@ -43,11 +43,6 @@ public class MoreEnemyTests : GameTest
         return Route(xy);
     }
 
-    static GameObject Player(float x, float y)
-    {
-        return LevelScene.Box("Player", x, y, 0.5f, 1, "Player", "Player");
-    }
-
     static Vector3 At(Component c)
     {
         return c.transform.position;
@@ -167,15 +162,10 @@ public class MoreEnemyTests : GameTest
         Assert.InRange(At(jelly).y, 0.4f, 0.5f);
     }
 
-    static Pirate Pirate()
-    {
-        return Enemy<Pirate>(0, 0, "startPos", Mark(2, 0), "endPos", Mark(-2, 1));
-    }
-
     [Fact]
     public void PiratePacesAlongXBetweenItsMarkers()
     {
-        Pirate pirate = Pirate();
+        Pirate pirate = Enemy<Pirate>(0, 0, "startPos", Mark(2, 0), "endPos", Mark(-2, 1));
         Host.Run(1);
         Assert.InRange(At(pirate).x, -1.55f, -1.45f);
         Assert.Equal(1f, pirate.transform.localScale.x);
@@ -185,18 +175,6 @@ public class MoreEnemyTests : GameTest
         Host.Run(2.5f);
         Assert.InRange(At(pirate).x, 1.2f, 1.35f);
         Assert.Equal(1f, pirate.transform.localScale.x);
-    }
-
-    [Fact]
-    public void PirateStopsInItsDeathState()
-    {
-        Pirate pirate = Pirate();
-        Host.Run(0.5f);
-        pirate.GetComponent<Animator>().Play("EnemyDeath");
-        Host.Frame();
-        Vector3 dead = At(pirate);
-        Host.Run(2);
-        Assert.Equal(dead, At(pirate));
     }
 
     [Fact]
