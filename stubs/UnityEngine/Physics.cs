@@ -131,6 +131,10 @@ namespace UnityEngine
 
         public void AddForce(Vector2 force)
         {
+            if (isKinematic)
+            {
+                return;
+            }
             velocity += force / mass * Time.fixedDeltaTime;
             Freeze();
         }
@@ -184,7 +188,7 @@ namespace UnityEngine
     public static class Physics2D
     {
         internal static readonly HashSet<(Collider2D, Collider2D)> contacts = new HashSet<(Collider2D, Collider2D)>();
-        const float contactOffset = 0.02f;
+        const float contactOffset = 0.02f, friction = 0.4f;
 
         static IEnumerable<Collider2D> Colliders()
         {
@@ -323,6 +327,8 @@ namespace UnityEngine
             }
         }
 
+        // Pushes a body out of the solids it overlaps, and stops its motion into those it touches (within the contact
+        // offset) before any collision message; the default friction (0.4) takes from its speed along the surface.
         static void PushOut(Rigidbody2D body, List<Collider2D> colliders)
         {
             foreach (Collider2D mine in colliders.Where(c => c.attachedRigidbody == body && !c.isTrigger))
@@ -332,30 +338,38 @@ namespace UnityEngine
                     Bounds a = mine.bounds, b = other.bounds;
                     float dx = Math.Min(a.max.x - b.min.x, b.max.x - a.min.x);
                     float dy = Math.Min(a.max.y - b.min.y, b.max.y - a.min.y);
-                    if (dx <= 0 || dy <= 0 || (body.constraints & (dy <= dx ? RigidbodyConstraints2D.FreezePositionY : RigidbodyConstraints2D.FreezePositionX)) != 0)
+                    if (Math.Min(dx, dy) < -contactOffset || (body.constraints & (dy <= dx ? RigidbodyConstraints2D.FreezePositionY : RigidbodyConstraints2D.FreezePositionX)) != 0)
                     {
                         continue;
                     }
                     if (dy <= dx)
                     {
                         float sign = a.center.y >= b.center.y ? 1 : -1;
-                        body.transform.position += new Vector3(0, dy * sign, 0);
+                        body.transform.position += new Vector3(0, Math.Max(dy, 0) * sign, 0);
                         if (body.velocity.y * sign < 0)
                         {
+                            body.velocity.x = Rub(body.velocity.x, body.velocity.y);
                             body.velocity.y = 0;
                         }
                     }
                     else
                     {
                         float sign = a.center.x >= b.center.x ? 1 : -1;
-                        body.transform.position += new Vector3(dx * sign, 0, 0);
+                        body.transform.position += new Vector3(Math.Max(dx, 0) * sign, 0, 0);
                         if (body.velocity.x * sign < 0)
                         {
+                            body.velocity.y = Rub(body.velocity.y, body.velocity.x);
                             body.velocity.x = 0;
                         }
                     }
                 }
             }
+        }
+
+        // Friction takes 0.4 of the speed lost into a surface from the speed along it, down to rest.
+        static float Rub(float along, float into)
+        {
+            return Math.Sign(along) * Math.Max(0, Math.Abs(along) - friction * Math.Abs(into));
         }
 
         static void Tell(Collider2D a, Collider2D b, string phase)
