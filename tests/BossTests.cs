@@ -98,30 +98,36 @@ public class BossTests : GameTest
         GameObject[] platforms = new GameObject[4];
         for (int i = 0; i < 4; i++)
         {
-            platforms[i] = LevelScene.Box("Platform" + i, i * 3 - 4.5f, 3, 2, 0.3f, "Platform");
+            platforms[i] = LevelScene.Box("Platform" + i, i * 3 - 4.5f, 3, 1.8f, 0.3f, "Platform");
             platforms[i].AddComponent<Animator>().enabled = false;
             platforms[i].AddComponent<Rigidbody2D>().isKinematic = true;
         }
         GameObject monkey = Prefab("Monkey", typeof(Monkey), typeof(BoxCollider2D), typeof(Rigidbody2D), typeof(Animator));
         monkey.tag = "Enemy";
+        monkey.layer = LayerMask.NameToLayer("Enemy");
+        Host.Transition(monkey.GetComponent<Animator>(), "death", "EnemyDeath");
+        LevelScene.Players(-8, 1);
         Fields(harambe, "cam", cam, "monkey", monkey, "platform", platforms, "monkeyPos", new[] { At(-6, 2), At(6, 2), At(7, 2) });
 
         Host.Run(2.4f);
         Assert.Null(GameObject.Find("Monkey(Clone)"));
+        Spawned("Monkey(Clone)");
+        Assert.NotEqual(3f, cam.transform.position.y);
         int[] order = { 3, 2, 0, 1 };
-        GameObject spawned = null;
-        for (int kills = 0; kills < 8; kills++)
+        for (int kills = 1; kills <= 8; kills++)
         {
-            spawned = Spawned("Monkey(Clone)", spawned);
-            Assert.NotEqual(3f, cam.transform.position.y);
+            GameObject target = null;
+            Until(() => (target = GameObject.Find("Monkey(Clone)")) != null && target.GetComponent<BoxCollider2D>().enabled);
+            Transform player = GameObject.FindGameObjectWithTag("Player").transform;
+            player.position = target.transform.position + Vector3.up * 1.5f;
+            Until(() => Monkey.killCount == kills);
+            player.position = new Vector3(-9, 0.6f, 0);
+            Host.Frame();
             for (int i = 0; i < 4; i++)
             {
                 Assert.Equal(i < kills / 2, !platforms[order[i]].GetComponent<Rigidbody2D>().isKinematic);
             }
-            Stomp(spawned, "EnemyDeath");
         }
-        Until(() => !platforms[1].GetComponent<Rigidbody2D>().isKinematic);
-        Assert.Equal(8, Monkey.killCount);
         KeyShowsAfter(5);
     }
 

@@ -226,7 +226,6 @@ public class CharacterTests : GameTest
     public void TornadoFliesTwoSecondsAndKnocksAWaterEnemyAway()
     {
         GameObject fish = Thing("WaterEnemy", "Enemy", 3, 0.5f, 0.5f, 0.5f, false, typeof(Rigidbody2D));
-        fish.GetComponent<Rigidbody2D>().isKinematic = true;
         fish.GetComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.FreezeAll;
         Player(water: true);
         Host.Press(KeyCode.F);

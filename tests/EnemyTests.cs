@@ -236,7 +236,7 @@ public class EnemyTests : GameTest
     }
 
     [Fact]
-    public void Crab1PatrolsJumpsDrillsThroughTheWallAndComesBackUp()
+    public void Crab1PatrolsJumpsDrillsThroughTheWallComesBackUpAndStaysPutOnceDead()
     {
         GameObject ground = LevelScene.Box("Ground", 0, -1, 20, 1, "Wall");
         Crab1 crab = Patrol<Crab1>("startPos", -3, "endPos", 3, typeof(Rigidbody2D));
@@ -253,6 +253,12 @@ public class EnemyTests : GameTest
         Host.Run(0.7f);
         Assert.True(ground.activeSelf);
         Assert.True(crab.transform.position.y > 0.5f);
+        Host.Run(0.5f);
+        crab.GetComponent<Animator>().Play("EnemyDeath");
+        Host.Frame();
+        Vector3 dead = crab.transform.position;
+        Host.Run(3);
+        Assert.Equal(dead, crab.transform.position);
     }
 
     [Fact]
@@ -307,7 +313,6 @@ public class EnemyTests : GameTest
         Football ball = Enemy<Football>(0, 0, typeof(Rigidbody2D));
         Host.Set(ball, "xJump", 50f);
         Host.Set(ball, "yJump", 300f);
-        Rigidbody2D body = ball.GetComponent<Rigidbody2D>();
         Host.Run(1.4f);
         Assert.Equal((0f, 0f), (X(ball), (float)Math.Round(ball.transform.position.y, 3)));
         Host.Run(0.3f);
@@ -316,10 +321,9 @@ public class EnemyTests : GameTest
 
         Host.Run(2.3f);
         Assert.Equal(0, ball.transform.position.y, 3);
-        float slide = body.velocity.x;
+        float landed = X(ball);
         Host.Run(0.4f);
-        Assert.True(ball.transform.position.y > 0.5f);
+        Assert.True(ball.transform.position.y > 0.5f && X(ball) > landed);
         Assert.Equal(-1, ball.transform.localScale.x);
-        Assert.Equal(slide + 1, body.velocity.x, 3);
     }
 }

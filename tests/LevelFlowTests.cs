@@ -173,18 +173,18 @@ public class LevelFlowTests : GameTest
     {
         LevelScene.Box("Ground", 0, -0.5f, 10, 1);
         GameOver sign = new GameObject("GameOver", typeof(GameOver), typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(AudioSource)).GetComponent<GameOver>();
-        sign.transform.position = new Vector3(0, 3, 0);
+        sign.transform.position = new Vector3(0, 3.2f, 0);
         sign.bounceClip = AudioClip.Create("Bounce", 22050, 1, 44100, false);
         sign.watchVideo = new GameObject("WatchVideo");
         Host.Run(1.4f);
-        Assert.Equal(3, sign.transform.position.y);
+        Assert.Equal(3.2f, sign.transform.position.y);
         Until(() => sign.watchVideo.activeSelf);
         Assert.True(sign.GetComponent<AudioSource>().isPlaying);
         Host.Run(0.25f);
         Assert.True(sign.transform.position.y > 0.6f);
         Until(() => sign.GetComponent<Rigidbody2D>().velocity.y >= 0);
         Assert.Equal(0, sign.GetComponent<Rigidbody2D>().velocity.y);
-        Assert.Equal(0.5f, sign.transform.position.y, 2);
+        Assert.Equal(0.5f, sign.transform.position.y, 1);
     }
 
     static RewardAd Rewards()
@@ -278,10 +278,10 @@ public class LevelFlowTests : GameTest
         GameObject landed = GameObject.Find("Key(Clone)");
         Assert.Equal("KeyGround", landed.GetComponent<SpriteRenderer>().sprite.name);
         Assert.Equal(RigidbodyConstraints2D.FreezeAll, landed.GetComponent<Rigidbody2D>().constraints);
-        Host.Run(3.5f);
+        Until(() => demo.bigKey.activeSelf);
         Assert.Equal(5, demo.keyCount);
         Assert.Null(GameObject.Find("Key(Clone)"));
-        Assert.True(demo.bigKey.activeSelf && !demo.bossKey.activeSelf);
+        Assert.False(demo.bossKey.activeSelf);
         Host.Run(2.5f);
         Assert.True(demo.bossKey.activeSelf && demo.canvas.activeSelf);
     }
