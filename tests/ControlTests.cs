@@ -41,7 +41,7 @@ public class ControlTests : GameTest
     }
 
     /// <summary>
-    /// A level with ground, the player manager (companion 0 is Buster Bunny) and its HUD canvas.
+    /// A level with ground, the player manager (companion 0 is Buster Bunny, saved) and its HUD canvas.
     /// </summary>
     static ControllerManager Level(int companion)
     {
@@ -49,6 +49,7 @@ public class ControlTests : GameTest
         SaveManager save = LevelScene.Players(0, 1).GetComponent<SaveManager>();
         save.transformNo = companion == 0 ? 0 : 1;
         save.companionNo = companion;
+        SaveData.SaveGame(save);
 
         GameObject canvas = new GameObject("Canvas", typeof(RectTransform), typeof(AudioSource), typeof(ControllerManager));
         ControllerManager hud = canvas.GetComponent<ControllerManager>();
@@ -187,6 +188,8 @@ public class ControlTests : GameTest
         jump.EnterJump();
         Assert.InRange(Peak(bunny, 120), 2f, 2.3f);
         Assert.Equal(0f, Feet(bunny), 2);
+        jump.EnterJump();
+        Assert.Equal(0f, Peak(bunny, 60), 2);
 
         jump.ExitJump();
         jump.EnterJump();
@@ -211,6 +214,10 @@ public class ControlTests : GameTest
         hud.sprintButton.GetComponent<SprintButton>().EnterSprint();
         Host.Frame();
         Assert.Equal((true, "toggled"), (SprintButton.sprint, Look(hud.sprintButton).sprite.name));
+        Host.Press(KeyCode.RightArrow);
+        Host.Run(1);
+        Host.Release(KeyCode.RightArrow);
+        Assert.True(GameObject.Find("PluckyDuck").transform.position.x > 4);
         hud.sprintButton.GetComponent<SprintButton>().EnterSprint();
         Host.Frame();
         Assert.Equal((false, "normal"), (SprintButton.sprint, Look(hud.sprintButton).sprite.name));
@@ -232,6 +239,17 @@ public class ControlTests : GameTest
         Assert.True(PluckyDuck.isFlying);
         fly.StopFly();
         Assert.Equal((false, 0f, "normal"), (FlyButton.flying, PluckyDuck.flyDuration, Look(fly.gameObject).sprite.name));
+
+        SceneManager.LoadSceneAsync("1-1");
+        Host.Frame();
+        hud = Level(3);
+        LevelScene.Box("Water", 0, 2, 10, 4, "Water", "Water").GetComponent<BoxCollider2D>().isTrigger = true;
+        Host.Run(0.5f);
+        hud.tornadoButton.GetComponent<TornadoButton>().Tornado();
+        Host.Frame();
+        GameObject.Find("Tornado(Clone)").name = "First";
+        Host.Run(2.7f);
+        Assert.Null(GameObject.Find("Tornado(Clone)"));
     }
 
     [Fact]
@@ -269,12 +287,17 @@ public class ControlTests : GameTest
         Assert.False(sticks[1].background.gameObject.activeSelf);
     }
 
-    [Fact]
-    public void HudFollowsTheSavedControllerTheCharacterAndItsState()
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void HudFollowsTheSavedControllerTheCharacterAndItsState(bool clear)
     {
         LeaveSettings(SaveLayout(Settings()));
         ControllerManager hud = Level(2);
         LevelScene.Box("Spikes", 3, 0.5f, 1, 1, "DeadlyObject", "Default");
+        LevelScene.Pickup<Exit>(-3, 0.5f);
+        PausePlay pause = new GameObject("Pause", typeof(Button), typeof(PausePlay)).GetComponent<PausePlay>();
+        Host.Set(pause, "pauseScreen", new GameObject("PauseScreen"));
         Host.Run(0.5f);
         GameObject[] shown = { hud.joystick, hud.jumpButton, hud.spinButton, hud.powerBar, hud.healthBar, hud.carrotBar };
         GameObject[] hidden = { hud.arrowKeys, hud.sprintButton, hud.flyButton, hud.tornadoButton };
@@ -282,6 +305,11 @@ public class ControlTests : GameTest
         Assert.All(hidden, o => Assert.False(o.activeSelf));
         Image fill = hud.powerBar.GetComponent<Slider>().fillRect.GetComponent<Image>();
         Assert.Equal((Color)new Color32(139, 243, 100, 255), fill.color);
+        pause.Pause();
+        Host.Frame();
+        Assert.All(shown, o => Assert.False(o.activeSelf));
+        pause.Resume();
+        Host.Frame();
 
         hud.spinButton.GetComponent<SpinButton>().Spin();
         Host.Run(2.5f);
@@ -289,9 +317,9 @@ public class ControlTests : GameTest
         Assert.InRange(hud.powerBar.GetComponent<Slider>().value, 0.1f, 0.5f);
         Assert.Equal((Color)new Color32(216, 40, 0, 255), fill.color);
 
-        PlayerManager.joystick.OnPointerDown(At(100, 0));
+        PlayerManager.joystick.OnPointerDown(At(clear ? -100 : 100, 0));
         Host.Run(1.5f);
-        Assert.True(DizzyDevil.isDead);
+        Assert.True(clear ? Exit.levelCleared && !DizzyDevil.isDead : DizzyDevil.isDead);
         Assert.All(shown, o => Assert.False(o.activeSelf));
     }
 

@@ -142,12 +142,15 @@ public class HazardTests : GameTest
     {
         GameObject up = new GameObject("Up"), down = new GameObject("Down");
         down.transform.position = new Vector3(0, -2, 0);
-        SpikeBall ball = Thing<SpikeBall>(0, 0);
+        SpikeBall ball = Thing<SpikeBall>(0, 0), plain = Thing<SpikeBall>(0, 0);
         Host.Set(ball, "upPos", up);
         Host.Set(ball, "downPos", down);
         Host.Set(ball, "spike2", true);
+        Host.Set(plain, "upPos", up);
+        Host.Set(plain, "downPos", down);
         Host.Run(2.9f);
         Assert.Equal(-2f, ball.transform.position.y, 3);
+        Assert.Equal(-1.8f, plain.transform.position.y, 1);
         Host.Run(1.2f);
         Assert.Equal(0f, ball.transform.position.y, 3);
         Host.Run(1.8f);
@@ -160,9 +163,11 @@ public class HazardTests : GameTest
     public void AnvilFliesTheWayLeftSays()
     {
         Anvil left = Thing<Anvil>(0, 0, typeof(Rigidbody2D)), right = Thing<Anvil>(0, 0, typeof(Rigidbody2D));
-        left.left = true;
+        Anvil farLeft = Thing<Anvil>(0, 0, typeof(Rigidbody2D)), farRight = Thing<Anvil>(0, 0, typeof(Rigidbody2D));
+        left.left = farLeft.left = farLeft.anvil2 = farRight.anvil2 = true;
         Host.Run(0.5f);
         Assert.True(left.transform.position.x < -0.9f && right.transform.position.x > 0.9f);
+        Assert.True(farLeft.transform.position.x < -1.9f && farRight.transform.position.x > 1.9f);
         Assert.True(left.transform.position.y > 0.5f);
         Host.Run(2.6f);
         Assert.True(left == null && right == null);
@@ -179,8 +184,9 @@ public class HazardTests : GameTest
         Host.Set(barrel, "hitClip", Clip());
         Host.Run(0.6f);
         Assert.True(barrel.transform.position.y > 0.7f && barrel.transform.position.x > 0.5f);
+        Host.Run(0.6f);
         Assert.True(feet != null);
-        Host.Run(1.4f);
+        Host.Run(0.8f);
         Assert.True(feet == null);
     }
 
@@ -208,18 +214,20 @@ public class HazardTests : GameTest
         Assert.True(bucket == null);
     }
 
-    [Fact]
-    public void CrabShellFliesAtFiveUnarmedForItsFirstMoment()
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void CrabShellFliesAtFiveUnarmedForItsFirstMoment(bool left)
     {
         CrabShell shell = Thing<CrabShell>(0, 0, typeof(BoxCollider2D), typeof(Rigidbody2D));
         shell.GetComponent<Rigidbody2D>().gravityScale = 0;
-        shell.left = true;
+        shell.left = left;
         Host.Run(0.35f);
         Assert.False(shell.GetComponent<BoxCollider2D>().enabled);
         Host.Run(0.65f);
         Assert.True(shell.GetComponent<BoxCollider2D>().enabled);
-        Assert.Equal(-4.9f, shell.transform.position.x, 1);
-        Assert.Equal(-1f, shell.transform.localScale.x);
+        Assert.Equal(left ? -4.9f : 4.9f, shell.transform.position.x, 1);
+        Assert.Equal(left ? -1f : 1f, shell.transform.localScale.x);
     }
 
     [Fact]

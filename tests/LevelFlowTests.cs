@@ -232,16 +232,19 @@ public class LevelFlowTests : GameTest
         Assert.Equal("MainScreen", Scene());
     }
 
-    [Fact]
-    public void InterstitialShowsOneAdASecondAfterADeathAndLoadsTheNext()
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void InterstitialShowsOneAdASecondAfterADeathOrAClearAndLoadsTheNext(bool clear)
     {
         Spikes();
+        LevelScene.Pickup<Exit>(-1.5f, 0.5f);
         IntAd ads = new GameObject("IntAd", typeof(IntAd)).GetComponent<IntAd>();
         FieldInfo field = typeof(IntAd).GetField("adObj", BindingFlags.NonPublic | BindingFlags.Instance);
         Host.Run(0.5f);
         InterstitialAd first = (InterstitialAd)field.GetValue(ads);
-        Host.Press(KeyCode.RightArrow);
-        Until(() => BusterBunny.isDead);
+        Host.Press(clear ? KeyCode.LeftArrow : KeyCode.RightArrow);
+        Until(() => BusterBunny.isDead || Exit.levelCleared);
         Host.Run(0.9f);
         Assert.Same(first, field.GetValue(ads));
         Assert.True(first.IsLoaded());

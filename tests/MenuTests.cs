@@ -206,7 +206,7 @@ public class MenuTests : GameTest
         GameObject[] images = { new GameObject("Image2"), new GameObject("Image3"), new GameObject("Image4") };
         Intro(text, images);
         List<string> lines = Typed(text, "Companion");
-        Assert.Equal(6, lines.Count);
+        Assert.Equal((6, "Companion"), (lines.Count, Scene()));
         Assert.Equal(("WHILE OUR HERO RELAXES AT HOME,", "WHAT SHOULD I DO? I HAVE TO HELP HER QUICKLY!"), (lines[0], lines[5]));
         Assert.Equal(new[] { true, false, true }, images.Select(i => i.activeSelf));
         Assert.Equal(1, PlayerPrefs.GetInt("introPlayed"));
@@ -272,6 +272,7 @@ public class MenuTests : GameTest
     public void PauseFreezesTimeAndResumeUndoesIt()
     {
         PausePlay pause = Level();
+        LevelScene.Pickup<Exit>(2, 0.5f);
         Host.Run(0.5f);
         pause.Pause();
         Host.Frame();
@@ -281,6 +282,9 @@ public class MenuTests : GameTest
         pause.Resume();
         Host.Frame();
         Assert.Equal((1f, false, true, false), (Time.timeScale, AudioListener.pause, pause.GetComponent<Button>().interactable, screen.activeSelf));
+        Host.Press(KeyCode.RightArrow);
+        Host.Run(1);
+        Assert.False(pause.GetComponent<Button>().interactable);
         pause.MainMenu();
         Host.Frame();
         Assert.Equal("MainScreen", Scene());
@@ -332,6 +336,6 @@ public class MenuTests : GameTest
             Host.Set(outro, field, Animated(field));
         }
         Assert.Equal(new[] { "BABS WAS SAFELY RESCUED AND MAX WAS PUNISHED.", "EVERYTHING HAS ONCE AGAIN RETURNED TO ITS TRANQUIL WAYS." }, Typed(text, "MainScreen"));
-        Assert.Equal("THE END!", end.text);
+        Assert.Equal(("THE END!", "MainScreen"), (end.text, Scene()));
     }
 }
