@@ -294,7 +294,7 @@ public class BusterBunny : MonoBehaviour
                 // speed of 2.5 that takes about a third of a second.
                 if (slideVelocity > .5f)
                 {
-                    velocity.x = slideVelocity;
+                    velocity.x = slideVelocity * input.x;
                     slideVelocity -= 6 * Time.deltaTime;
                 }
                 else
@@ -372,7 +372,7 @@ public class BusterBunny : MonoBehaviour
                 }
             }
 
-            if ((Input.GetKeyUp(KeyCode.LeftShift) || !SprintButton.sprint))
+            if ((Input.GetKeyUp(KeyCode.LeftShift) || !SprintButton.sprint && !Input.GetKey(KeyCode.LeftShift)))
             {
                 moveSpeed = 2.5f;
                 sprinting = false;

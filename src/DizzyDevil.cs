@@ -323,7 +323,7 @@ public class DizzyDevil : MonoBehaviour
                 // From 2.5 it lasts about 0.33 s before stopping below 0.5.
                 if (slideVelocity > .5f)
                 {
-                    velocity.x = slideVelocity;
+                    velocity.x = slideVelocity * input.x;
                     slideVelocity = slideVelocity - Time.deltaTime * 6;
                 }
                 else
@@ -339,8 +339,7 @@ public class DizzyDevil : MonoBehaviour
                 GetComponent<BoxCollider2D>().size = new Vector3(.644721f, .6976559f);
                 GetComponent<BoxCollider2D>().offset = new Vector3(-.007546663f, -.096048f);
                 // The speed captured for the next slide is the current speed in the input
-                // direction. Moving left gives a positive product, so the slide is then applied as
-                // positive velocity.x.
+                // direction, a positive product either way; the slide applies it along input.x.
                 slideVelocity = velocity.x * input.x;
             }
 

@@ -361,7 +361,7 @@ public class Furrball : MonoBehaviour
                 // lasts about 0.33 s, and a 7 sprint start lasts about 1.08 s.
                 if (slideVelocity > .5f)
                 {
-                    velocity.x = slideVelocity;
+                    velocity.x = slideVelocity * input.x;
                     slideVelocity = slideVelocity - Time.deltaTime * 6;
                 }
                 else
@@ -442,7 +442,7 @@ public class Furrball : MonoBehaviour
             }
             
             //Stops sprinting when shift is released
-            if (Input.GetKeyUp(KeyCode.LeftShift) || !SprintButton.sprint)
+            if (Input.GetKeyUp(KeyCode.LeftShift) || !SprintButton.sprint && !Input.GetKey(KeyCode.LeftShift))
             {
                 moveSpeed = 2.5f;
                 sprinting = false;

@@ -191,7 +191,7 @@ public class PluckyDuck : MonoBehaviour {
 				isFlying = true;
 				canFly = false;
 			}
-		} else if (isDead == true || inWater == true || controller.collisions.below == true || flyDuration <= 0 || FlyButton.flying == false) {
+		} else if (isDead == true || inWater == true || controller.collisions.below == true || flyDuration <= 0 || (FlyButton.flying == false && Input.GetKey (KeyCode.F) == false && PlayerManager.joystick.Vertical <= 0.5f)) {
 			isFlying = false;
 			FlyButton.flying = false;
 		}
@@ -262,7 +262,7 @@ public class PluckyDuck : MonoBehaviour {
 				// Slide speed decays by 6 per second and stops below 0.5. For example, a start at
 				// 5 ends after about 0.75 s.
 				if (slideVelocity > 0.5f) {
-					velocity.x = slideVelocity;
+					velocity.x = slideVelocity * input.x;
 					slideVelocity -= Time.deltaTime * 6f;
 				} else {
 					slideVelocity = 0;
@@ -318,7 +318,7 @@ public class PluckyDuck : MonoBehaviour {
 				}
 			}
 
-			if (Input.GetKeyUp (KeyCode.LeftShift) || SprintButton.sprint == false) {
+			if (Input.GetKeyUp (KeyCode.LeftShift) || (SprintButton.sprint == false && Input.GetKey (KeyCode.LeftShift) == false)) {
 				moveSpeed = 2.5f;
 				sprinting = false;
 			}

@@ -109,23 +109,64 @@ public class CharacterTests : GameTest
         Assert.Equal(50, Controller2D.score);
     }
 
-    [Fact]
-    public void PluckyDuckGlidesWhileTheMeterDrainsAndRefills()
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void PluckyDuckGlidesWhileTheMeterDrainsAndRefills(bool key)
     {
         GameObject duck = Player(1);
         FlyButton fly = new GameObject("FlyButton", typeof(RectTransform), typeof(Image), typeof(FlyButton)).GetComponent<FlyButton>();
         Host.Press(KeyCode.Space);
         Host.Run(0.3f);
-        fly.StartFly();
+        if (key) Host.Press(KeyCode.F); else fly.StartFly();
         Host.Run(1);
         Assert.InRange(PluckyDuck.flyDuration, 1.4f, 1.6f);
         Assert.True(Feet(duck) > 2.5f);
-        fly.StopFly();
+        if (key) Host.Release(KeyCode.F); else fly.StopFly();
         Host.Run(1.5f);
         float meter = PluckyDuck.flyDuration;
         Assert.Equal(0f, Feet(duck), 2);
         Host.Run(1);
         Assert.Equal(meter + 0.5f, PluckyDuck.flyDuration, 2);
+    }
+
+    [Theory]
+    [InlineData(0)]
+    [InlineData(1)]
+    [InlineData(3)]
+    public void HeldShiftSprints(int companion)
+    {
+        GameObject player = Player(companion);
+        Host.Press(KeyCode.LeftShift);
+        Host.Press(KeyCode.RightArrow);
+        Host.Run(1);
+        Assert.True(player.transform.position.x > 4);
+    }
+
+    [Theory]
+    [InlineData(0)]
+    [InlineData(1)]
+    [InlineData(2)]
+    [InlineData(3)]
+    public void ASlideGoesAsFarLeftAsRight(int companion)
+    {
+        GameObject player = Player(companion);
+        float[] slid = new float[2];
+        KeyCode[] ways = { KeyCode.LeftArrow, KeyCode.RightArrow };
+        for (int i = 0; i < 2; i++)
+        {
+            Host.Press(ways[i]);
+            Host.Run(0.5f);
+            float x = player.transform.position.x;
+            Host.Press(KeyCode.S);
+            Host.Run(0.6f);
+            slid[i] = Mathf.Abs(player.transform.position.x - x);
+            Host.Release(KeyCode.S);
+            Host.Release(ways[i]);
+            Host.Run(0.3f);
+        }
+        Assert.True(slid[0] > 0.5f);
+        Assert.Equal(slid[1], slid[0], 2);
     }
 
     [Fact]
