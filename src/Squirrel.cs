@@ -28,22 +28,23 @@ public class Squirrel : MonoBehaviour
             current = (current + 1) % target.Length;
         }
 
-        // Skipped while current is 0, so the leg into waypoint 0 keeps the previous rotation.
-        if (current - 1 >= 0)
+        // The leg into waypoint 0 comes from the last waypoint.
+        int previous = (current + target.Length - 1) % target.Length;
+        if (previous != current)
         {
-            if (target[current].position.y < target[current - 1].position.y)
+            if (target[current].position.y < target[previous].position.y)
             {
                 transform.rotation = Quaternion.Euler(0, 0, 90);
             }
-            else if (target[current].position.y == target[current - 1].position.y && target[current].position.x < target[current - 1].position.x)
+            else if (target[current].position.y == target[previous].position.y && target[current].position.x < target[previous].position.x)
             {
                 transform.rotation = Quaternion.Euler(0, 0, 0);
             }
-            else if (target[current].position.y > target[current - 1].position.y)
+            else if (target[current].position.y > target[previous].position.y)
             {
                 transform.rotation = Quaternion.Euler(0, 0, -90);
             }
-            else if (target[current].position.y == target[current - 1].position.y && target[current].position.x > target[current - 1].position.x)
+            else if (target[current].position.y == target[previous].position.y && target[current].position.x > target[previous].position.x)
             {
                 transform.rotation = Quaternion.Euler(0, 0, 180);
             }

@@ -221,6 +221,8 @@ public class MoreEnemyTests : GameTest
         Host.Run(0.5f);
         Assert.Equal(-1f, At(squirrel).x, 3);
         Assert.Equal(270f, squirrel.transform.eulerAngles.z, 3);
+        Host.Run(0.5f);
+        Assert.Equal(180f, squirrel.transform.eulerAngles.z, 3);
     }
 
     [Fact]
