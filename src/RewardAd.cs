@@ -43,6 +43,14 @@ public class RewardAd : MonoBehaviour
         
     }
 
+    // The Instance outlives this screen, so its handlers go with it.
+    void OnDestroy()
+    {
+        RewardBasedVideoAd instance = RewardBasedVideoAd.Instance;
+        instance.OnAdClosed -= new System.EventHandler<System.EventArgs>(GetNewAd);
+        instance.OnAdRewarded -= new System.EventHandler<Reward>(RewardPlayer);
+    }
+
     public void GetNewAd(object sender, System.EventArgs args)
     {
         RewardBasedVideoAd instance = RewardBasedVideoAd.Instance;

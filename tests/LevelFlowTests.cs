@@ -201,13 +201,17 @@ public class LevelFlowTests : GameTest
     }
 
     [Fact]
-    public void RewardedVideoSetsTheLivesAndLoadsSceneLoader()
+    public void RewardedVideoSetsTheLivesAndLoadsSceneLoaderOnce()
     {
         Host.Reachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+        int loads = 0;
+        Host.Scenes["SceneLoader"] = () => loads++;
+        Rewards().No();
+        Host.Frame();
         Rewards().ShowAd();
         RewardBasedVideoAd.Instance.Reward(5);
-        Host.Frame();
-        Assert.Equal("SceneLoader", Scene());
+        Host.Run(0.1f);
+        Assert.Equal(("SceneLoader", 1), (Scene(), loads));
         Assert.Equal((5, 2, 3), (Save().lifeCount, Save().stageNo, Save().levelNo));
     }
 

@@ -422,7 +422,7 @@ namespace UnityEngine.SceneManagement
     {
         public static AsyncOperation LoadSceneAsync(string sceneName)
         {
-            Host.pendingScene = sceneName;
+            Host.pendingScenes.Enqueue(sceneName);
             return new AsyncOperation();
         }
 
