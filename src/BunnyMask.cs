@@ -34,6 +34,10 @@ public class BunnyMask : MonoBehaviour
 			transform.position = player.transform.position;
 		}
 
+		// Nothing to follow or mask until Buster Bunny has been found.
+		if(spriteRenderer == null)
+			return;
+
 		// Index i of playerSprites selects maskSprites[i], so maskSprites must be at least as long
 		// as playerSprites.
 		for(int i = 0; i < playerSprites.Length; i++)

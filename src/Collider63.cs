@@ -18,7 +18,7 @@ public class Collider63 : MonoBehaviour
 		// around 0, so the camera is assumed to be centred on x = 0.
 		Vector3 bounds = Camera.main.ScreenToWorldPoint(Vector3.zero);
 		leftCol.transform.position = new Vector3(bounds.x, leftCol.transform.position.y, 0);
-		// The right wall uses the left wall's height.
-		rightCol.transform.position = new Vector3(-bounds.x, leftCol.transform.position.y, 0);
+		// Each wall keeps its own height.
+		rightCol.transform.position = new Vector3(-bounds.x, rightCol.transform.position.y, 0);
 	}
 }

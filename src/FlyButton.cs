@@ -47,8 +47,8 @@ public class FlyButton : MonoBehaviour {
 	}
 
 	public void StopFly(){
+		flying = false;
 		if (PluckyDuck.isFlying) {
-			flying = false;
 			// Releasing empties the fly meter, so a flight cannot be paused and resumed.
 			PluckyDuck.flyDuration = 0;
 		}

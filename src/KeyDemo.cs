@@ -58,7 +58,7 @@ public class KeyDemo : MonoBehaviour
 
 		Vector3 bounds = Camera.main.ScreenToWorldPoint(Vector3.zero);
 		leftCol.transform.position = new Vector3(bounds.x, leftCol.transform.position.y, 0);
-		rightCol.transform.position = new Vector3(-bounds.x, leftCol.transform.position.y, 0);
+		rightCol.transform.position = new Vector3(-bounds.x, rightCol.transform.position.y, 0);
 	}
 
 	IEnumerator Key()
