@@ -413,7 +413,7 @@ public class BusterBunny : MonoBehaviour
                 {
                     // The tornado is spawned facing the player and moves 5 units per second that
                     // way through the shared Tornado.tornadoSpeed.
-                    GameObject tornadoPrefab = Instantiate(tornado, transform.position, Quaternion.identity) as GameObject;
+                    GameObject tornadoPrefab = Instantiate(tornado, transform.position, Quaternion.identity);
 
                     if (transform.localScale.x > 0)
                     {

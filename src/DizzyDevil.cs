@@ -475,7 +475,7 @@ public class DizzyDevil : MonoBehaviour
                     GameObject clone;
                     // The tornado is created where the character stands. Its direction comes only
                     // from the character's facing.
-                    clone = Instantiate(tornado, transform.position, Quaternion.identity) as GameObject;
+                    clone = Instantiate(tornado, transform.position, Quaternion.identity);
 
                     //Controls which direction the tornado moves depending on which direction the voolar is facing
                     if (transform.localScale.x > 0)

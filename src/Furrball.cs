@@ -484,7 +484,7 @@ public class Furrball : MonoBehaviour
                     GameObject clone;
                     // The tornado is spawned at the character. Its direction comes only from the
                     // sign of the x scale.
-                    clone = Instantiate(tornado, transform.position, Quaternion.identity) as GameObject;
+                    clone = Instantiate(tornado, transform.position, Quaternion.identity);
 
                     //Controls which direction the tornado moves depending on which direction the furrball is facing
                     if (transform.localScale.x > 0)

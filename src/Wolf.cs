@@ -264,7 +264,7 @@ public class Wolf : MonoBehaviour
     {
         // The int overload of Random.Range excludes the maximum, so the result is 3, 4 or 5
         // seconds.
-        yield return new WaitForSeconds((float)Random.Range(3, 6));
+        yield return new WaitForSeconds(Random.Range(3, 6));
         columnMove = false;
     }
 
