@@ -40,9 +40,8 @@ public class Pumpkin : MonoBehaviour
 
         if (canStart)
         {
-            int layerMask1 = LayerMask.GetMask("Player");
             // The 5-unit check switches between the slow speed of 0.5 and the fast speed of 1.5.
-            Collider2D enemy1 = Physics2D.OverlapCircle(transform.position, 5f, layerMask1);
+            Collider2D enemy1 = Physics2D.OverlapCircle(transform.position, 5f, layerMask);
 
             //Detectar si el jugador esta en su radio
             if (enemy1)

@@ -25,9 +25,7 @@ public static class SaveData
         if (File.Exists(path))
         {
             //Lee la información en el archivo
-            GameData data = JsonUtility.FromJson<GameData>(File.ReadAllText(path));
-
-            return data;
+            return JsonUtility.FromJson<GameData>(File.ReadAllText(path));
         }
 
         else 

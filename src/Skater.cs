@@ -312,6 +312,6 @@ public class Skater : MonoBehaviour
         yield return new WaitForSeconds(0.35f);
         speed = 4;
         anim.SetTrigger("climb");
-        transform.localScale = new Vector3(-1, -1, 1); ;
+        transform.localScale = new Vector3(-1, -1, 1);
     }
 }

@@ -12,8 +12,7 @@ public class SoundButton : MonoBehaviour {
 	}
 
 	void Update () {
-		SpriteState st = new SpriteState ();
-		st = GetComponent<Button> ().spriteState;
+		SpriteState st = GetComponent<Button> ().spriteState;
 
 		//Changes the sprite according to the sound and volumes
 		if (AudioListener.volume == 0) {
