@@ -22,7 +22,7 @@ public class AnvilRat : MonoBehaviour
     bool facingPlayer;
 
     //Checar si ya lanzo el anvil
-    bool isCrated;
+    bool isCreated;
 
     //Anvils que arroja a cada lado
     [SerializeField] Rigidbody2D anvilL;
@@ -36,7 +36,7 @@ public class AnvilRat : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        isCrated = false;
+        isCreated = false;
         left = true;
         playerFound = false;
     }
@@ -70,10 +70,10 @@ public class AnvilRat : MonoBehaviour
 
 
         int layerMask = LayerMask.GetMask("Player");
-        Collider2D enemy = Physics2D.OverlapCircle(transform.position, radius, layerMask);
+        Collider2D playerInRange = Physics2D.OverlapCircle(transform.position, radius, layerMask);
 
         //Detectar si el jugador esta en su radio
-        if (enemy)
+        if (playerInRange)
         {
             // playerFound is never set back to false, so after the first contact only facing the
             // player matters.
@@ -102,12 +102,12 @@ public class AnvilRat : MonoBehaviour
        
 
         //aventar anvil
-        if (playerFound && facingPlayer && !isCrated)
+        if (playerFound && facingPlayer && !isCreated)
         {
             StartCoroutine("Throw");
 
-            // isCrated is never cleared, so each rat throws only one anvil.
-            isCrated = true;
+            // isCreated is never cleared, so each rat throws only one anvil.
+            isCreated = true;
         }
 
         //Parar el movimiento

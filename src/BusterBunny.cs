@@ -34,7 +34,7 @@ public class BusterBunny : MonoBehaviour
     private bool slopeSliding;
     private float slideVelocity;
     private float slopeSlideVelocity;
-    private float slopeAngle;
+    private float slopeDirection;
     private bool onSlope;
 
     // Sprinting settings
@@ -335,8 +335,8 @@ public class BusterBunny : MonoBehaviour
                     }
 
                 }
-                // slopeAngle is only ever +1 or -1, so this points the slide speed downhill.
-                velocity.x = slopeSlideVelocity * slopeAngle;
+                // slopeDirection is only ever +1 or -1, so this points the slide speed downhill.
+                velocity.x = slopeSlideVelocity * slopeDirection;
 
             }
             else if (!slopeSliding)
@@ -413,16 +413,16 @@ public class BusterBunny : MonoBehaviour
                 {
                     // The tornado is spawned facing the player and moves 5 units per second that
                     // way through the shared Tornado.tornadoSpeed.
-                    GameObject tornadoPrefab = Instantiate(tornado, transform.position, Quaternion.identity);
+                    GameObject tornadoClone = Instantiate(tornado, transform.position, Quaternion.identity);
 
                     if (transform.localScale.x > 0)
                     {
-                        tornadoPrefab.transform.localScale = new Vector3(1, 1, 1);
+                        tornadoClone.transform.localScale = new Vector3(1, 1, 1);
                         Tornado.tornadoSpeed = 5;
                     }
                     else
                     {
-                        tornadoPrefab.transform.localScale = new Vector3(-1, 1, 1);
+                        tornadoClone.transform.localScale = new Vector3(-1, 1, 1);
                         Tornado.tornadoSpeed = -5;
                     }
 
@@ -500,12 +500,12 @@ public class BusterBunny : MonoBehaviour
                 // A quaternion's z has the same sign as its z rotation for angles within ±180°, so
                 // this gives the downhill direction. A slope with zero rotation keeps the previous
                 // value.
-                slopeAngle = 1;
+                slopeDirection = 1;
             }
             //Slide direction for a slope rotated the other way
             else if (collision.gameObject.transform.rotation.z < 0)
             {
-                slopeAngle = -1;
+                slopeDirection = -1;
             }
 
           

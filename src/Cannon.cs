@@ -14,14 +14,14 @@ public class Cannon : MonoBehaviour
     [SerializeField] AudioClip cannonClip;
 
     bool playerFound;
-    bool isCrated;
+    bool isCreated;
 
     
     // Start is called before the first frame update
     void Start()
     {
         cannonEffect.SetActive(false);
-        isCrated = false;
+        isCreated = false;
     }
 
     // Update is called once per frame
@@ -42,14 +42,14 @@ public class Cannon : MonoBehaviour
             Debug.DrawRay(new Vector3(transform.position.x, transform.position.y - offSet), transform.right, Color.black);
         }
 
-        // isCrated is never cleared, so each cannon fires once.
-        if (playerFound && !isCrated)
+        // isCreated is never cleared, so each cannon fires once.
+        if (playerFound && !isCreated)
         {
             GetComponent<AudioSource>().PlayOneShot(cannonClip);
             StartCoroutine("SetFalse");
             cannonEffect.SetActive(true);
             Instantiate(bag, transform.position, Quaternion.identity);
-            isCrated = true;
+            isCreated = true;
         }
     }
 

@@ -56,7 +56,7 @@ public class Coin : MonoBehaviour
             if (!restart)
             {
                 GetComponent<AudioSource>().PlayOneShot(coinClip);
-                CoinSpawn.isCrated = false;
+                CoinSpawn.isCreated = false;
                 restart = true;
             }
         }

@@ -3,28 +3,28 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Produces one coin at a time after the boss fight starts; a coin clears isCrated when it is
+/// Produces one coin at a time after the boss fight starts; a coin clears isCreated when it is
 /// collected.
 /// </summary>
 public class CoinSpawn : MonoBehaviour
 {
     [SerializeField] GameObject[] coin;
     Animator anim;
-    public static bool isCrated;
+    public static bool isCreated;
     // Start is called before the first frame update
     void Start()
     {
         anim = GetComponent<Animator>();
-        isCrated = false;
+        isCreated = false;
     }
 
     // Update is called once per frame
     void Update()
     {
-        if (Max.canStart && !isCrated)
+        if (Max.canStart && !isCreated)
         {
             StartCoroutine("Coin");
-            isCrated = true;
+            isCreated = true;
         }
     }
 

@@ -40,7 +40,7 @@ public class DizzyDevil : MonoBehaviour
     bool slopeSliding;
     float slideVelocity;
     float slopeSlideVelocity;
-    float slopeAngle;
+    float slopeDirection;
     bool onSlope;
 
     public static bool isDead;
@@ -364,9 +364,9 @@ public class DizzyDevil : MonoBehaviour
                     }
                 }
 
-                // slopeAngle is ±1 and chooses the slide direction from the slope's rotation, so
+                // slopeDirection is ±1 and chooses the slide direction from the slope's rotation, so
                 // the speed is 20 units/s downhill while still on the slope.
-                velocity.x = slopeSlideVelocity * slopeAngle;
+                velocity.x = slopeSlideVelocity * slopeDirection;
             }
             else if (!slopeSliding)
             {
@@ -556,12 +556,12 @@ public class DizzyDevil : MonoBehaviour
             if (collision.gameObject.transform.rotation.z > 0f)
             {
                 // This uses the sign of the quaternion's z component. A slope with zero rotation
-                // leaves slopeAngle at its previous value.
-                slopeAngle = 1;
+                // leaves slopeDirection at its previous value.
+                slopeDirection = 1;
             }
             else if (collision.gameObject.transform.rotation.z < 0f)
             {
-                slopeAngle = -1;
+                slopeDirection = -1;
             }
         }
     }

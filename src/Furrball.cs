@@ -35,7 +35,7 @@ public class Furrball : MonoBehaviour
     bool slopeSliding;
     float slideVelocity;
     float slopeSlideVelocity;
-    float slopeAngle;
+    float slopeDirection;
     bool onSlope;
     bool sprinting;
 
@@ -402,8 +402,8 @@ public class Furrball : MonoBehaviour
                     }
                 }
 
-                // slopeAngle is ±1 and sets the downhill direction at slope slide speed.
-                velocity.x = slopeSlideVelocity * slopeAngle;
+                // slopeDirection is ±1 and sets the downhill direction at slope slide speed.
+                velocity.x = slopeSlideVelocity * slopeDirection;
             }
             else if (!slopeSliding)
             {
@@ -563,12 +563,12 @@ public class Furrball : MonoBehaviour
             if (collision.gameObject.transform.rotation.z > 0f)
             {
                 // This uses the sign of the quaternion's z component. A zero rotation leaves
-                // slopeAngle unchanged.
-                slopeAngle = 1;
+                // slopeDirection unchanged.
+                slopeDirection = 1;
             }
             else if (collision.gameObject.transform.rotation.z < 0f)
             {
-                slopeAngle = -1;
+                slopeDirection = -1;
             }
         }
     }

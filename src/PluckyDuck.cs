@@ -33,7 +33,7 @@ public class PluckyDuck : MonoBehaviour {
 	bool slopeSliding;
 	float slideVelocity;
 	float slopeSlideVelocity;
-	float slopeAngle;
+	float slopeDirection;
 	bool onSlope;
 	bool sprinting;
 	public static bool isDead;
@@ -277,7 +277,7 @@ public class PluckyDuck : MonoBehaviour {
 
 			}
 
-			// Speed is 20 times slopeAngle (±1) while on the slope. After leaving it, the speed
+			// Speed is 20 times slopeDirection (±1) while on the slope. After leaving it, the speed
 			// decays by 40 per second and stops below 0.5, in about 0.5 s.
 			if (slopeSliding) {
 				if (onSlope == false) {
@@ -290,7 +290,7 @@ public class PluckyDuck : MonoBehaviour {
 					}
 				}
 
-				velocity.x = slopeSlideVelocity * slopeAngle;
+				velocity.x = slopeSlideVelocity * slopeDirection;
 			} else if (slopeSliding == false) {
 				slopeSlideVelocity = 20f;
 			}
@@ -402,11 +402,11 @@ public class PluckyDuck : MonoBehaviour {
 			sliding = false;
 			onSlope = true;
 			// rotation.z is a quaternion component; its sign gives the tilt direction. At exactly
-			// 0 the previous slopeAngle is kept.
+			// 0 the previous slopeDirection is kept.
 			if (collision.gameObject.transform.rotation.z > 0) {
-				slopeAngle = 1;
+				slopeDirection = 1;
 			} else if (collision.gameObject.transform.rotation.z < 0) {
-				slopeAngle = -1;
+				slopeDirection = -1;
 			}
 		}
 	}

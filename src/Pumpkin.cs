@@ -30,10 +30,10 @@ public class Pumpkin : MonoBehaviour
         int layerMask = LayerMask.GetMask("Player");
         // The wide 7-unit check only starts the movement, and canStart is never cleared
         // afterwards.
-        Collider2D enemy = Physics2D.OverlapCircle(transform.position, 7f, layerMask);
+        Collider2D playerInRange = Physics2D.OverlapCircle(transform.position, 7f, layerMask);
 
         //Detectar si el jugador esta en su radio
-        if (enemy)
+        if (playerInRange)
         {
             canStart = true;
         }
@@ -41,10 +41,10 @@ public class Pumpkin : MonoBehaviour
         if (canStart)
         {
             // The 5-unit check switches between the slow speed of 0.5 and the fast speed of 1.5.
-            Collider2D enemy1 = Physics2D.OverlapCircle(transform.position, 5f, layerMask);
+            Collider2D playerNear = Physics2D.OverlapCircle(transform.position, 5f, layerMask);
 
             //Detectar si el jugador esta en su radio
-            if (enemy1)
+            if (playerNear)
             {
                 playerFound = true;
             }

@@ -39,7 +39,7 @@ public class Skater : MonoBehaviour
     //Rigidbody de anvils
     [SerializeField] Rigidbody2D anvilRight;
     [SerializeField] Rigidbody2D anvilLeft;
-    bool isCrated;
+    bool isCreated;
 
     bool dead;
 
@@ -48,7 +48,7 @@ public class Skater : MonoBehaviour
     {
         key.SetActive(false);
         dead = false;
-        isCrated = false;
+        isCreated = false;
         canStart = false;
         life = 3;
 
@@ -146,11 +146,11 @@ public class Skater : MonoBehaviour
                     StartCoroutine("AfterThrow");
                 }
 
-                // isCrated allows one anvil per throw stop; it is cleared at pos[4] and pos[9].
-                if (!isCrated)
+                // isCreated allows one anvil per throw stop; it is cleared at pos[4] and pos[9].
+                if (!isCreated)
                 {
                     Instantiate(anvilRight, transform.position, Quaternion.identity);
-                    isCrated = true;
+                    isCreated = true;
                 }
 
             }
@@ -167,7 +167,7 @@ public class Skater : MonoBehaviour
 
             else if (transform.position == pos[4].transform.position)
             {
-                isCrated = false;
+                isCreated = false;
                 transform.localScale = new Vector3(-1, 1, 1);
                 anim.SetTrigger("idle");
 
@@ -195,10 +195,10 @@ public class Skater : MonoBehaviour
                 }
 
 
-                if (!isCrated)
+                if (!isCreated)
                 {
                     Instantiate(anvilLeft, transform.position, Quaternion.identity);
-                    isCrated = true;
+                    isCreated = true;
                 }
             }
 
@@ -215,7 +215,7 @@ public class Skater : MonoBehaviour
             else if (transform.position == pos[9].transform.position)
             {
 
-                isCrated = false;
+                isCreated = false;
 
                 transform.localScale = new Vector3(1, 1, 1);
 

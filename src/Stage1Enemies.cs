@@ -8,7 +8,7 @@ using UnityEngine;
 /// </summary>
 public class Stage1Enemies : MonoBehaviour
 {
-    float starPosX;
+    float startPosX;
     float startPosY;
 
     //Distancia que recorre el enemie
@@ -42,7 +42,7 @@ public class Stage1Enemies : MonoBehaviour
         controller = GetComponent<Controller2D>();
 
         // The patrol end points are fixed at spawn, and offSet is measured from them.
-        starPosX = transform.position.x;
+        startPosX = transform.position.x;
         startPosY = transform.position.y;
 
         StartCoroutine("StartRat");
@@ -65,23 +65,23 @@ public class Stage1Enemies : MonoBehaviour
             if (movingLeft)
             {
                 transform.localScale = new Vector3(1, 1, 1);
-                transform.position = Vector3.MoveTowards(transform.position, new Vector3(starPosX - offSet,transform.position.y), speed * Time.deltaTime);
+                transform.position = Vector3.MoveTowards(transform.position, new Vector3(startPosX - offSet,transform.position.y), speed * Time.deltaTime);
             }
 
             else if (!movingLeft)
             {
                 transform.localScale = new Vector3(-1, 1, 1);
-                transform.position = Vector3.MoveTowards(transform.position, new Vector3(starPosX, transform.position.y), speed * Time.deltaTime);
+                transform.position = Vector3.MoveTowards(transform.position, new Vector3(startPosX, transform.position.y), speed * Time.deltaTime);
             }
 
             // Exact equality relies on MoveTowards landing exactly on the end point; after that
             // the walking direction flips.
-            if (transform.position == new Vector3(starPosX - offSet,transform.position.y))
+            if (transform.position == new Vector3(startPosX - offSet,transform.position.y))
             {
                 movingLeft = false;
             }
 
-            else if (transform.position ==  new Vector3(starPosX,transform.position.y))
+            else if (transform.position ==  new Vector3(startPosX,transform.position.y))
             {
                 movingLeft = true;
             }

@@ -47,7 +47,7 @@ public class TheCaptain : MonoBehaviour
     GameObject posL, posR;
     [SerializeField]
     Rigidbody2D barrelLeft, barrelRight;
-    bool isCrated;
+    bool isCreated;
 
     /// <summary>
     /// Until CanStart runs, the boss is kinematic and its collider and animator are off, so nothing
@@ -58,7 +58,7 @@ public class TheCaptain : MonoBehaviour
         canPlayClip = true;
         // The key stays hidden until Death enables it.
         key.SetActive(false);
-        isCrated = false;
+        isCreated = false;
         canStart = false;
         isDead = false;
         life = 3;
@@ -105,10 +105,10 @@ public class TheCaptain : MonoBehaviour
                 anim.SetBool("grounded", grounded);
             }
             anim.SetBool("damaged", Controller2D.bossDamaged);
-            // MoveTowards lands exactly on airPos, so this equality fires. isCrated allows one
+            // MoveTowards lands exactly on airPos, so this equality fires. isCreated allows one
             // barrel per rise until a Platform landing clears it. Life 2 (after the first hit)
             // drops the left barrel and life 1 (after the second) drops the right.
-            if(transform.position == airPos.transform.position && !isCrated)
+            if(transform.position == airPos.transform.position && !isCreated)
             {
                 StartCoroutine("GoDown");
                 if(life == 2)
@@ -119,7 +119,7 @@ public class TheCaptain : MonoBehaviour
                 {
                     Instantiate(barrelRight, posR.transform.position, Quaternion.identity);
                 }
-                isCrated = true;
+                isCreated = true;
             }
             // Platforms 0 to 4 are triggers while the boss's bottom + 0.3 is below their top, so
             // it passes up through them and lands on top. For example, with a top at y 2, a bottom
@@ -530,7 +530,7 @@ public class TheCaptain : MonoBehaviour
             }
             if(other.gameObject.tag == "Platform")
             {
-                isCrated = false;
+                isCreated = false;
                 grounded = true;
             }                
         }       
